@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+
+[Serializable]
+public class CardboardListResult
+{
+/// <summary>
+/// Null when the JSON has no fovInfos key.
+/// </summary>
+public List<Cardbaord> fovInfos;
+public string responseCode;
+}
