@@ -28,7 +28,7 @@ public class CloudSpeedUPFail : MonoBehaviour {
                 // The close button is shown only in the retry case, so the user can dismiss
                 // without retrying.
                 closeButton.SetActive(true);
-                if (LanguageManager.Instance.language == LANGUAGE.Chinese)
+                if (LanguageManager.Instance.language == Language.Chinese)
                 {
                     sureButton.transform.Find("Text").GetComponent<Text>().text = "重试";
                     transform.Find("Bg/Content").GetComponent<Text>().text = "NOLOVR加速路由器串流加速失败，请点击重试按钮重新加速。";
@@ -42,7 +42,7 @@ public class CloudSpeedUPFail : MonoBehaviour {
             else
             {
                 closeButton.SetActive(false);
-                if (LanguageManager.Instance.language == LANGUAGE.Chinese)
+                if (LanguageManager.Instance.language == Language.Chinese)
                 {
                     sureButton.transform.Find("Text").GetComponent<Text>().text = "知道了";
                     transform.Find("Bg/Content").GetComponent<Text>().text = "自动重连Wi-Fi失败，需要手动进入设置重连Wi-Fi";

@@ -463,12 +463,20 @@ public class VALREVIOAndroidMethodManager
 
     #region 配置设置
     /// <summary>
-    /// This always returns 0, so GetMainController always gives the MainCtrlSetting whose value is
-    /// 0, whatever the Android side holds.
+    /// Asks the phone for the main hand that unityUpdateMainHand stored; a failure is logged and
+    /// answers 0, the right hand.
     /// </summary>
     private int GetMainControllerFromAndroid()
     {
-        return 0;
+        try
+        {
+            return pivotEngine.Call<int>("unityGetMainHand");
+        }
+        catch (Exception e)
+        {
+            Debug.Log("valrevio unityGetMainHand with error:" + e.Message);
+            return 0;
+        }
     }
 
     public MainCtrlSetting GetMainController()

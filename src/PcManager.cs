@@ -1,0 +1,6 @@
+namespace HVR
+{
+    public class PcManager
+    {
+    }
+}
