@@ -22,7 +22,7 @@ namespace UnityEngine
         {
             GameObject go = (GameObject)obj;
             go.SetActive(false);
-            foreach (Behaviour b in go.GetComponentsInChildren<Behaviour>())
+            foreach (Behaviour b in go.GetComponentsInChildren<Behaviour>().Where(b => b.awoken))
             {
                 EngineHost.Send(b, "OnDestroy");
             }
