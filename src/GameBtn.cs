@@ -79,7 +79,7 @@ public class GameBtn : MonoBehaviour{
         Sprite sprite = Sprite.Create(texture2D,new Rect(0, 0,  texture2D.width, texture2D.height),new Vector2(0.5f, 0.5f));
         // The key is the dotless package name. The map is emptied at the start of each UpdateUI,
         // before downloads restart.
-        gameNameMapPic.Add(name, sprite);
+        gameNameMapPic[name] = sprite;
     }
 
 
@@ -161,7 +161,7 @@ public class GameBtn : MonoBehaviour{
             }
             else
             {
-                repairMapPic.Add(gameList.appList[i].packageName.Replace(".", ""), i);
+                repairMapPic[gameList.appList[i].packageName.Replace(".", "")] = i;
                 games.transform.GetChild(m).GetComponentInChildren<Button>().GetComponent<Image>().sprite = BGPic;
             }
             
@@ -303,7 +303,7 @@ public class GameBtn : MonoBehaviour{
                 }
                 else
                 {
-                    repairMapPic.Add(gameList.appList[i].packageName.Replace(".", ""), i);
+                    repairMapPic[gameList.appList[i].packageName.Replace(".", "")] = i;
                     games.transform.GetChild(i).GetComponentInChildren<Button>().GetComponent<Image>().sprite = BGPic;
                 }
 
@@ -338,7 +338,7 @@ public class GameBtn : MonoBehaviour{
                 }
                 else
                 {
-                    repairMapPic.Add(gameList.appList[i].packageName.Replace(".", ""), i);
+                    repairMapPic[gameList.appList[i].packageName.Replace(".", "")] = i;
                     games.transform.GetChild(i).GetComponentInChildren<Button>().GetComponent<Image>().sprite = BGPic;
                 }
                 games.transform.GetChild(i).GetComponentInChildren<Button>().name = gameList.appList[i].packageName.Replace(".","");

@@ -24,6 +24,7 @@ public class LoadingManager : MonoBehaviour
         // The loading screen shows for at least 4 seconds, however fast main loads.
         yield return new WaitForSeconds(4f); 
         op.allowSceneActivation = true;
+        yield return op;
         loadingUI.SetActive(false);
 
     }

@@ -342,6 +342,9 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Yielded, it resumes on the next frame: the scene counts as loaded.
+    /// </summary>
     public class AsyncOperation
     {
         public bool allowSceneActivation = true;

@@ -23,6 +23,22 @@ public class GameListTests : LauncherTest
         return new Uri(path).AbsoluteUri;
     }
 
+    private string Errors(params string[] lines)
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            Run(lines);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return string.Join("\n", output.ToString().Split('\n').Where(line => line.StartsWith("Error:")));
+    }
+
     private void AssertPage(int tiles, string first, bool up, bool next)
     {
         Transform games = At(Panel + "/Games").transform;
@@ -99,5 +115,16 @@ public class GameListTests : LauncherTest
         Run(Apps(2, i => i == 0 ? "file:///nowhere/missing.png" : icon), "start", "frame 11");
         Assert.Equal("BGPic", SpriteAt(Panel + "/Games/Game0/comexamplegame0"));
         AssertIcon("Game1/comexamplegame1", 30, 40);
+    }
+
+    [Fact]
+    public void RefreshesAndPageTurnsThatOverlapPendingIconsRaiseNoError()
+    {
+        string icon = Png(30, 40);
+        // A refresh within a second of the first, while its icon download is pending; then two page
+        // turns within half a second.
+        Assert.Equal("", Errors(Apps(17, i => i == 0 ? icon : "file:///nowhere/missing.png"), "start", "message " + Panel + " onAndroidAppsChanged {}", "frame 11"));
+        Assert.Equal("", Errors("click " + Panel + "/Pages/next", "frame 1", "click " + Panel + "/Pages/next", "frame 6"));
+        AssertPage(1, "Game 16", up: true, next: false);
     }
 }

@@ -15,7 +15,7 @@ public class StartTests : LauncherTest
         Assert.False(load.op.allowSceneActivation);
         Run("frame 38");
         Assert.True(Shown("Loading/LoadingUI"));
-        Run("frame 3");
+        Run("frame 4");
         Assert.False(Shown("Loading/LoadingUI"));
         Assert.True(load.op.allowSceneActivation);
     }
