@@ -7,6 +7,6 @@ public class CardboardListResult
 /// <summary>
 /// Null when the JSON has no fovInfos key.
 /// </summary>
-public List<Cardbaord> fovInfos;
+public List<Cardboard> fovInfos;
 public string responseCode;
 }

@@ -15,7 +15,7 @@ public class CardboardPrefab : MonoBehaviour {
     /// 普通背景图
     /// </summary>
     public Sprite NormalBG;
-    public Cardbaord cardbaord;
+    public Cardboard cardboard;
     private bool selectStatus = false;
     void Start () {
         // Click is added with += but enter and exit are assigned, so any earlier hover handlers on
@@ -53,7 +53,7 @@ public class CardboardPrefab : MonoBehaviour {
     {
         // The same JSON string goes to the tracking service and to PlayerPrefs, so the saved
         // choice matches what was sent.
-        string cardResult = JsonUtility.ToJson(cardbaord);
+        string cardResult = JsonUtility.ToJson(cardboard);
         Debug.Log("select cardboard:" + cardResult);
         VALREVIOAndroidMethodManager.GetInstance().RequestSetHmdTrackingCenter(cardResult);
         // Requires a CardboardSelectBoxManager on a parent object.
@@ -67,8 +67,8 @@ public class CardboardPrefab : MonoBehaviour {
     /// <summary>
     /// Sets both sprite and text colour so they never disagree.
     /// </summary>
-    public void IsSelect(bool bo){
-        selectStatus = bo;
+    public void IsSelect(bool selected){
+        selectStatus = selected;
         if(selectStatus){
             transform.Find("Button").GetComponent<Image>().sprite = HighlightedBG;
             transform.Find("Button/Text").GetComponent<Text>().color = Color.white;
@@ -77,13 +77,13 @@ public class CardboardPrefab : MonoBehaviour {
             transform.Find("Button/Text").GetComponent<Text>().color = Color.black;
         }
     }
-    public void SetMessaage(Cardbaord v){
-        this.cardbaord = v;
+    public void SetMessage(Cardboard cardboard){
+        this.cardboard = cardboard;
         // Only English shows ename; every other language shows cname.
         if(LanguageManager.Instance.language == Language.English){
-            transform.Find("Button/Text").GetComponent<Text>().text = v.ename;
+            transform.Find("Button/Text").GetComponent<Text>().text = cardboard.ename;
         }else{
-            transform.Find("Button/Text").GetComponent<Text>().text = v.cname;
+            transform.Find("Button/Text").GetComponent<Text>().text = cardboard.cname;
         }
 
     }

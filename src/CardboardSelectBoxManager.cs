@@ -21,10 +21,10 @@ public class CardboardSelectBoxManager : MonoBehaviour
             CardboardListResult result = JsonUtility.FromJson<CardboardListResult>(VALREVIOAndroidMethodManager.GetInstance().UnityGetCardboardHmdList());
             if (result != null && result.fovInfos != null)
             {
-                foreach (Cardbaord item in result.fovInfos)
+                foreach (Cardboard item in result.fovInfos)
                 {
                     CardboardPrefab cardboard = Instantiate(cardboardPrefab, content).GetComponent<CardboardPrefab>();
-                    cardboard.SetMessaage(item);
+                    cardboard.SetMessage(item);
                     cardboards.Add(cardboard);
                 }
             }
@@ -32,7 +32,7 @@ public class CardboardSelectBoxManager : MonoBehaviour
         string selected = PlayerPrefs.GetString("SetCardboardMsg");
         foreach (CardboardPrefab cardboard in cardboards)
         {
-            cardboard.IsSelect(JsonUtility.ToJson(cardboard.cardbaord) == selected);
+            cardboard.IsSelect(JsonUtility.ToJson(cardboard.cardboard) == selected);
         }
     }
 

@@ -4,7 +4,7 @@ using System;
 /// Field names must match the JSON keys, since JsonUtility maps by name.
 /// </summary>
 [Serializable]
-public class Cardbaord
+public class Cardboard
 {
 public float centerx;
 public float centery;
