@@ -92,7 +92,7 @@ public class CloudSpeedUPFail : MonoBehaviour {
         EventTriggerListener.Get(sureButton.gameObject).onClick = SureButtonClick;
 
         // Only click is bound. The close button gets no hover feedback.
-        EventTriggerListener.Get(closeButton.gameObject).onClick = ColseButtonClick;
+        EventTriggerListener.Get(closeButton.gameObject).onClick = CloseButtonClick;
     }
     public void SureButtonEnter(GameObject obj)
     {
@@ -115,13 +115,13 @@ public class CloudSpeedUPFail : MonoBehaviour {
         // Both ways of closing clear this flag.
         GlobalManager.isCloudSpeedUp = false;
     }
-    public void ColseButtonEnter(GameObject obj)
+    public void CloseButtonEnter(GameObject obj)
     {
     }
-    public void ColseButtonExit(GameObject obj)
+    public void CloseButtonExit(GameObject obj)
     {
     }
-    public void ColseButtonClick(GameObject obj)
+    public void CloseButtonClick(GameObject obj)
     {
         message.HideMessageBox(this.gameObject);
         GlobalManager.isCloudSpeedUp = false;

@@ -38,7 +38,7 @@ public class UserGuideUI : MonoBehaviour
     /// Steps only move forward, and only in enum order; InitUserGuide is the only way back to
     /// Welcome.
     /// </summary>
-    private StepType currentSetp = StepType.Welcome;
+    private StepType currentStep = StepType.Welcome;
 
     private float welcomeTimeCount = 0;
 
@@ -79,7 +79,7 @@ public class UserGuideUI : MonoBehaviour
     /// </summary>
     public void InitUserGuide()
     {
-        currentSetp = StepType.Welcome;
+        currentStep = StepType.Welcome;
 
         welcomeTimeCount = 0;
 
@@ -105,7 +105,7 @@ public class UserGuideUI : MonoBehaviour
 
     private void UpdateStep()
     {
-        switch (currentSetp)
+        switch (currentStep)
         {
             case StepType.Welcome:
                 DoStepWelcome();
@@ -135,7 +135,7 @@ public class UserGuideUI : MonoBehaviour
     /// </summary>
     private void UpdateUI()
     {
-        switch (currentSetp)
+        switch (currentStep)
         {
             case StepType.Welcome:
                 stepWelcome.SetActive(true);
@@ -196,7 +196,7 @@ public class UserGuideUI : MonoBehaviour
         // Advances after just over 2 seconds of summed frame time.
         if (welcomeTimeCount > 2f)
         {
-            currentSetp = StepType.Recenter;
+            currentStep = StepType.Recenter;
         }
     }
 
@@ -215,7 +215,7 @@ public class UserGuideUI : MonoBehaviour
         }
         if (doubleClickLeftSystem && doubleClickRightSystem)
         {
-            currentSetp = StepType.Trigger;
+            currentStep = StepType.Trigger;
         }
     }
 
@@ -224,7 +224,7 @@ public class UserGuideUI : MonoBehaviour
         // Set from outside through ClickTriggerToNext, not polled from a controller here.
         if (clickTriggerToSure)
         {
-            currentSetp = StepType.TurnAround;
+            currentStep = StepType.TurnAround;
         }
     }
 
@@ -239,7 +239,7 @@ public class UserGuideUI : MonoBehaviour
         // Needs two counted releases before moving on.
         if (turnAroundCount > 1)
         {
-            currentSetp = StepType.ResetHeigh;
+            currentStep = StepType.ResetHeigh;
         }
     }
 
@@ -255,7 +255,7 @@ public class UserGuideUI : MonoBehaviour
         // step.
         if (resetY != ValrevioVR_Controller.GetDevice(ValrevioDeviceType.BaseStation).GetPose().pos.y)
         {
-            currentSetp = StepType.Finish;
+            currentStep = StepType.Finish;
         }
     }
 

@@ -104,7 +104,7 @@ public class VALREVIOAndroidMethodManager
         }
     }
 
-    public void ReturnLaunchar()
+    public void ReturnLauncher()
     {
         try
         {

@@ -28,7 +28,7 @@ public class WifiMessageBox : MonoBehaviour
         EventTriggerListener.Get(knowsButton.gameObject).onClick = KnowsButtonClick;
 
         EventTriggerListener.Get(nomoreReminderButton.gameObject).onEnter = NomoreReminderButtonEnter;
-        EventTriggerListener.Get(nomoreReminderButton.gameObject).onExit = NomoreReminderButtonnExit;
+        EventTriggerListener.Get(nomoreReminderButton.gameObject).onExit = NomoreReminderButtonExit;
         EventTriggerListener.Get(nomoreReminderButton.gameObject).onClick = NomoreReminderClick;
 
         // The frequency is read once here, so a later change of network does not affect this box.
@@ -125,7 +125,7 @@ public class WifiMessageBox : MonoBehaviour
         }
     }
 
-    public void NomoreReminderButtonnExit(GameObject obj)
+    public void NomoreReminderButtonExit(GameObject obj)
     {
         obj.transform.Find("Text").GetComponent<Text>().color = new Color(0.4f, 0.4f, 0.4f, 1f);
         if (isNomoreReminderButtonChecked)
