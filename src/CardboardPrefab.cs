@@ -21,8 +21,8 @@ public class CardboardPrefab : MonoBehaviour {
         // Click is added with += but enter and exit are assigned, so any earlier hover handlers on
         // this button are replaced.
         EventTriggerListener.Get(transform.Find("Button")).onClick += OnClick;
-        EventTriggerListener.Get(transform.Find("Button")).onEnter = new EventTriggerListener.VoidDelegate(OnPcEnter);
-        EventTriggerListener.Get(transform.Find("Button")).onExit = new EventTriggerListener.VoidDelegate(OnPcExit);
+        EventTriggerListener.Get(transform.Find("Button")).onEnter = OnPcEnter;
+        EventTriggerListener.Get(transform.Find("Button")).onExit = OnPcExit;
     }
 
     /// <summary>

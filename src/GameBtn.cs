@@ -35,7 +35,7 @@ public class GameBtn : MonoBehaviour{
     //用户使用语言
     string language = "en_US";
 
-    Dictionary<string, string> gameNameMapPkgName = new Dictionary<string, string>();
+    Dictionary<string, string> pkgNameMapAppName = new Dictionary<string, string>();
     Dictionary<string, string> gameNameMapPkgNameRecode = new Dictionary<string, string>();
     Dictionary<string, Sprite> gameNameMapPic = new Dictionary<string, Sprite>();
     Dictionary<string, int> repairMapPic = new Dictionary<string, int>();
@@ -59,10 +59,9 @@ public class GameBtn : MonoBehaviour{
 
         foreach (Transform gametemp in games.transform)
         {
-            Transform obj = gametemp;
             // Each tile holds a Button whose name is overwritten with a package name whenever the
             // tile is filled.
-            Button btn = obj.gameObject.GetComponentInChildren<Button>();
+            Button btn = gametemp.gameObject.GetComponentInChildren<Button>();
             EventTriggerListener.Get(btn.gameObject).onClick = OnClickGames;
             EventTriggerListener.Get(btn.gameObject).onEnter = OnGamesEnter;
             EventTriggerListener.Get(btn.gameObject).onExit = OnGamesExit;
@@ -392,11 +391,10 @@ public class GameBtn : MonoBehaviour{
         // Every refresh rebuilds all maps from scratch and downloads every icon again.
         jsondata = jo.Call<string>("getDataapk");
         userInfodata = jo.Call<string>("getUserInfo");
-        gameNameMapPkgName.Clear();
+        pkgNameMapAppName.Clear();
         gameNameMapPkgNameRecode.Clear();
         gameNameMapPic.Clear();
         repairMapPic.Clear();
-        List<string> recodePackage = new List<string>();
 
         gameList = JsonUtility.FromJson<Games>(jsondata);
         userInfo = JsonUtility.FromJson<UserInfo>(userInfodata);
@@ -416,7 +414,7 @@ public class GameBtn : MonoBehaviour{
                 // The dotless name becomes the tile button's object name. This map turns it back
                 // into the real package name used to launch the game.
                 gameNameMapPkgNameRecode.Add(gameList.appList[i].packageName.Replace(".", ""), gameList.appList[i].packageName);//添加应用名---应用packageName
-                gameNameMapPkgName.Add(gameList.appList[i].packageName, gameList.appList[i].appName);//添加应用名---应用packageName
+                pkgNameMapAppName.Add(gameList.appList[i].packageName, gameList.appList[i].appName);//添加应用packageName---应用名
                 // The download reports back through CacheEvent with the dotless name as its key.
                 CacheImage.Cache(this, CacheEvent).DownLoad(gameList.appList[i].goodsIconUrl,gameList.appList[i].packageName.Replace(".",""));
             }
